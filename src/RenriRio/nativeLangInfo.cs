@@ -1,0 +1,9 @@
+using System.Collections.ObjectModel;
+
+namespace RenriRio
+{
+  public class nativeLangInfo
+  {
+    public ObservableCollection<Language> Langs { get; set; }
+  }
+}

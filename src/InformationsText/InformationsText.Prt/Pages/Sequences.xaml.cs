@@ -341,7 +341,7 @@ namespace RenriRio
                 cbx.Items.Clear();
                 foreach (Sequence seq in yourSequences)
                 {
-                    ComboBoxItem item = new ComboBoxItem();
+                    System.Windows.Controls.ComboBoxItem item = new System.Windows.Controls.ComboBoxItem();
                     item.Content = seq.getName();
                     cbx.Items.Add(item);
                 }

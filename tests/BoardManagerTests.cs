@@ -21,5 +21,12 @@ namespace RenriRio.Tests
             Assert.Equal(("COM3", "9600", "1", "1", "None", false), (boards[1].ComPort, boards[1].Baud, boards[1].Data, boards[1].Stop, boards[1].Parity, boards[1].Connection));
             Assert.Equal("Hall & <Gate>", Assert.Single(BoardManager.getActiveBoards()).Name);
         }
+
+        [Fact]
+        public void SetupListShowsActiveOrInactiveStatus()
+        {
+            Assert.Equal("Active", new BoardInfo { Status = "Active" }.Status);
+            Assert.Equal("Inactive", new BoardInfo { Status = "Inactive" }.Status);
+        }
     }
 }

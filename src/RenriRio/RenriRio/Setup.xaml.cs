@@ -441,6 +441,7 @@ namespace RenriRio
                     {
                         board.Status = yourBoards[reLearnIndex].getStatus();
                         yourBoards[reLearnIndex] = board;
+                        BoardManager.saveBoards(yourBoards.ToList<BoardInfo>());
                         reLearnIndex = -1;
                     }
                     else
@@ -521,6 +522,7 @@ namespace RenriRio
                     {
                         board.Status = yourBoards[reLearnIndex].getStatus();
                         yourBoards[reLearnIndex] = board;
+                        BoardManager.saveBoards(yourBoards.ToList<BoardInfo>());
                         reLearnIndex = -1;
                     }
                     else

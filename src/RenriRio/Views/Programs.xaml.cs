@@ -1263,10 +1263,6 @@ namespace RenriRio
 
             if (cB.Name == "cbxFromMonth")
             {
-                if (cbxFromDate.SelectedIndex == -1)
-                {
-                    cbxFromDate.SelectedIndex = cbxFromDate.Items.Count - 1;
-                }
                 if (cbxFromMonth.SelectedIndex == -1)
                 {
                     return;
@@ -1274,13 +1270,13 @@ namespace RenriRio
 
                 List<string> l1 = getDatesInMonth(cbxFromMonth.SelectedIndex + 1);
                 cbxFromDate.ItemsSource = l1;
+                if (cbxFromDate.SelectedIndex == -1)
+                {
+                    cbxFromDate.SelectedIndex = cbxFromDate.Items.Count - 1;
+                }
             }
             if (cB.Name == "cbxToMonth")
             {
-                if (cbxToDate.SelectedIndex == -1)
-                {
-                    cbxToDate.SelectedIndex = cbxToDate.Items.Count - 1;
-                }
                 if (cbxFromMonth.SelectedIndex == -1)
                 {
                     return;
@@ -1288,6 +1284,10 @@ namespace RenriRio
 
                 List<string> l1 = getDatesInMonth(cbxToMonth.SelectedIndex + 1);
                 cbxToDate.ItemsSource = l1;
+                if (cbxToDate.SelectedIndex == -1)
+                {
+                    cbxToDate.SelectedIndex = cbxToDate.Items.Count - 1;
+                }
             }
             checkAllYearStatus();
         }

@@ -999,7 +999,7 @@ namespace RenriRio
                 }
                 else
                 {
-                    showNum++;
+                    showNum = pictureIndex + 1;
                     tempPictures.Insert(showNum, picture);
                     showPicture(showNum);
                 }
@@ -1160,8 +1160,8 @@ namespace RenriRio
             string text = Properties.Resources.strAreYouSure2;
             if (MessageBox.Show(text, Properties.Resources.strConfirm, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
-                XDocument doc = new XDocument(new XElement("Texts"));
-                doc.Save("Texts.xml");
+                savedTexts.Clear();
+                TextManager.saveTexts(savedTexts);
                 loadSavedTexts();
                 txtFeedback.Text = Properties.Resources.strTextsAreCleared;
             }

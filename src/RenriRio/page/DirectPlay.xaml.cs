@@ -915,7 +915,7 @@ namespace RenriRio
         private void btnSendAll_Click(object sender, RoutedEventArgs e)
         {
             List<byte> sendCommand = new List<byte>();
-            sendCommand.AddRange(CommandBuilder.getRNcommand(checkedRows(), checkSaveSeq.IsChecked.Value));
+            sendCommand.AddRange(CommandBuilder.getRNcommand(checkedRows(), checkSave.IsChecked.Value));
             string feedback = Properties.Resources.strRows+" ";
             userFeedback(Properties.Resources.strWaitForConnecting);
             for (int i = 0; i < rowStackPanels.Count(); i++)
@@ -961,7 +961,7 @@ namespace RenriRio
                 }
             }
             var sendCommand = new List<byte>();
-            sendCommand.AddRange(CommandBuilder.getRNcommand(1, checkSaveSeq.IsChecked.Value));
+            sendCommand.AddRange(CommandBuilder.getRNcommand(1, checkSave.IsChecked.Value));
             sendCommand.AddRange(CommandBuilder.getR0command(row, celltext, alignment, fontselection));
 
             try

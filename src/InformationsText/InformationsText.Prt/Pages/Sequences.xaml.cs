@@ -453,7 +453,6 @@ namespace RenriRio
             }
 
             tempRows = tempPictures[pictureIndex].getRows();
-            txtBoxPicDuration.Text = Convert.ToString(tempPictures[pictureIndex].getPicDuration());
 
             for (int i = 0; i < tempRows.Count(); i++)
             {
@@ -461,6 +460,7 @@ namespace RenriRio
                 setAlignment(i, tempRows[i].getAlignment());
                 setFont(i, tempRows[i].getFont());
             }
+            txtBoxPicDuration.Text = Convert.ToString(tempPictures[pictureIndex].getPicDuration());
 
             printToPicCounter(pictureIndex + 1, tempPictures.Count());
             setVisibilityButtons();
@@ -653,6 +653,7 @@ namespace RenriRio
 
         private void btnPicsBefore_Click(object sender, RoutedEventArgs e)
         {
+            updateTempSequence();
             if (activePic > 6 && activePic <= 11 && tempPictures.Count >= 7)
                 showPicture(5);
             else if (activePic > 11 && activePic <= 16)
@@ -671,6 +672,7 @@ namespace RenriRio
 
         private void btnPicsAfter_Click(object sender, RoutedEventArgs e)
         {
+            updateTempSequence();
             if (activePic <= 6 && tempPictures.Count >= 7)
                 showPicture(6);
             else if (tempPictures.Count >= 12 && activePic > 6 && activePic <= 11)
@@ -884,6 +886,7 @@ namespace RenriRio
                     skipChangeCheck = true;
                     loadEmptySequence();
                     skipChangeCheck = false;
+                    showSequences();
                 }
             }
             else

@@ -427,12 +427,12 @@ namespace RenriRio
 
             if (index != -1)
             {
-                progSequences = yourPrograms[index].getProgSequences();
+                List<ProgSequence> sendSequences = yourPrograms[index].getProgSequences();
 
                 List<Byte> msg =
                 CommandBuilder.getSZcommand()
                     .Concat(CommandBuilder.getN0command((bool)checkSaveProg.IsChecked))
-                    .Concat(CommandBuilder.getN1N2commands(progSequences.ToList()))
+                    .Concat(CommandBuilder.getN1N2commands(sendSequences.ToList()))
                     .Concat(CommandBuilder.getN3command((bool)checkSaveProg.IsChecked))
                     .ToList();
 
@@ -760,6 +760,9 @@ namespace RenriRio
 
             int yearStart = DateTime.Now.Year;
             int yearEnd = DateTime.Now.Year + 1; //ad one year - on init. loop one year
+
+            fromDate = Math.Min(fromDate, DateTime.DaysInMonth(yearStart, fromMonth));
+            toDate = Math.Min(toDate, DateTime.DaysInMonth(yearEnd, toMonth));
 
             l.Add(new DateTime(yearStart, fromMonth, fromDate, fromHour, fromMin, 0));
             l.Add(new DateTime(yearEnd, toMonth, toDate, toHour, toMin, 0));

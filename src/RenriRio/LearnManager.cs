@@ -183,6 +183,10 @@ namespace RenriRio
                 {
                     TcpHandler.CloseConnection();
                 }
+                else
+                {
+                    portHandler.close();
+                }
                 progress[37] = RenriRio.Properties.Resources.strLearnDone;
                 bwLearn.ReportProgress(37, progress[37]);
             }

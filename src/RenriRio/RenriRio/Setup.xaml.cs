@@ -429,6 +429,7 @@ namespace RenriRio
                 {
                     MessageBox.Show(RenriRio.Properties.Resources.strSetupAddFail, RenriRio.Properties.Resources.strError, MessageBoxButton.OK, MessageBoxImage.Stop);
                     txtFeedback.Text = RenriRio.Properties.Resources.strSetupLearnFail + " " + name;
+                    reLearnIndex = -1;
                 }
                 else
                 {
@@ -507,6 +508,7 @@ namespace RenriRio
                 {
                     MessageBox.Show(RenriRio.Properties.Resources.strSetupAddFail, RenriRio.Properties.Resources.strError, MessageBoxButton.OK, MessageBoxImage.Stop);
                     txtFeedback.Text = RenriRio.Properties.Resources.strSetupLearnFail + " " + name;
+                    reLearnIndex = -1;
                 }
                 else
                 {

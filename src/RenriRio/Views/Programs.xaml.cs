@@ -278,11 +278,14 @@ namespace RenriRio
                 == MessageBoxResult.Yes)
             {
                 yourPrograms.Clear();
+                programIndex = -1;
+                clearProgSequences();
 
                 ProgramManager.savePrograms(yourPrograms);
                 ProgramManager.loadPrograms();
                 yourPrograms = ProgramManager.getPrograms().Select(x => new Program(x)).ToList();
                 lbxYourPrograms.ItemsSource = yourPrograms;
+                txtProgName.Text = Properties.Resources.strNewProgram;
 
                 txtFeedback.Text = Properties.Resources.strAllProgramsDeleted;
             }
@@ -738,6 +741,7 @@ namespace RenriRio
             int yearEnd = DateTime.Now.Year + 1; //ad one year - on init. loop one year
 
             l.Add(new DateTime(yearStart, monthE, dateE, 0, 0, 0));
+            dateE = Math.Min(dateE, DateTime.DaysInMonth(yearEnd, monthE));
             l.Add(new DateTime(yearEnd, monthE, dateE, 23, 59, 0));
 
             return l;

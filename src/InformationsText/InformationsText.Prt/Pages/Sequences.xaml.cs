@@ -820,11 +820,12 @@ namespace RenriRio
 
                 try
                 {
-                    tempSequence.setHotKey(yourSequences[lbxYourSequences.SelectedIndex].getHotKey());
+                    tempSequence.setHotKey(yourSequences[sequenceIndex].getHotKey());
                 }
                 catch (ArgumentOutOfRangeException) { }
 
                 skipChangeCheck = true;
+                tempSequence.setName(txtSeqName.Text);
                 int index = 0;
                 bool isNew = true;
                 foreach (Sequence seq in yourSequences)
@@ -839,6 +840,7 @@ namespace RenriRio
                 }
                 if (isNew)
                     yourSequences.Add(tempSequence);
+                sequenceIndex = index;
                 skipChangeCheck = false;
             }
             else
@@ -867,11 +869,11 @@ namespace RenriRio
         {
             if (save())
             {
+                showSequences();
+                loadSequences();
                 skipChangeCheck = true;
                 lbxYourSequences.SelectedIndex = sequenceIndex;
                 skipChangeCheck = false;
-                showSequences();
-                loadSequences();
             }
         }
 
@@ -1026,9 +1028,7 @@ namespace RenriRio
                 {
                     if (lbxYourSequences.SelectedIndex != -1)
                     {
-                        yourSequences.RemoveAt(lbxYourSequences.SelectedIndex);
-                        SequenceManager.saveSequences(yourSequences);
-                        SequenceManager.loadSequences();
+                        delete();
                     }
                     loadEmptySequence();
                     showSequences();
@@ -1629,9 +1629,9 @@ namespace RenriRio
             {
                 if (save())
                 {
-                    lbxYourSequences.SelectedIndex = sequenceIndex;
                     showSequences();
                     loadSequences();
+                    lbxYourSequences.SelectedIndex = sequenceIndex;
                     downloadSequence(sequenceIndex);
                 }
                 else

@@ -117,7 +117,14 @@ namespace RenriRio
 
                     foreach (var letter in rowContent)
                     {
-                        prefixBytes.Insert(prefixBytes.Count, Convert.ToByte(letter));
+                        try
+                        {
+                            prefixBytes.Insert(prefixBytes.Count, Convert.ToByte(letter));
+                        }
+                        catch (Exception)
+                        {
+                            prefixBytes.Insert(prefixBytes.Count, Convert.ToByte(' '));
+                        }
                     }
 
                     List<byte> currentRowBytes =

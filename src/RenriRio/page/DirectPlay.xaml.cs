@@ -1160,7 +1160,7 @@ namespace RenriRio
 
             foreach (char thisC in userInput)
             {
-                int userChar = thisC;
+                int userChar = thisC > 255 ? ' ' : thisC;
                 if (thisC == '(')
                 {
                     ID = true;

@@ -1385,9 +1385,9 @@ namespace RenriRio
                     else if (c == ')')
                         bold = false;
                     else if (spaceLeft > 0 && !bold)
-                        spaceLeft -= charWidths[c - 32] + 1;
+                        spaceLeft -= charWidths[(c > 255 ? ' ' : c) - 32] + 1;
                     else if (bold)
-                        spaceLeft -= (charWidths[c - 32] + 1) * 2;
+                        spaceLeft -= (charWidths[(c > 255 ? ' ' : c) - 32] + 1) * 2;
                     else
                         overflow = true;
                 }

@@ -58,6 +58,7 @@ namespace RenriRio
                     }
                     if(nullBytesTimes == 7)
                     {
+                        portHandler.close();
                         return new BoardInfo(0, 0, "-1");
                     }
                 }

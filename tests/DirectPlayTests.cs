@@ -28,6 +28,15 @@ namespace RenriRio.Tests
         }
 
         [Fact]
+        public void FunctionFrameDeclaresItsEightBytes()
+        {
+            List<byte> frame = CommandBuilder.getFCcommand();
+
+            Assert.Equal(new byte[] { 0x02, 0x00, 0x08, 0x3F, 0x41, 0x46, 0x43, 0x30, 0x31, 0x03 }, frame.Take(10));
+            Assert.Equal(0, Frames.xorFromByte1(frame));
+        }
+
+        [Fact]
         public void SavedTextsLoadBackWithXmlCharacters()
         {
             TextManager.saveTexts(new List<string> { "Fish & chips", "a < b", "say \"hi\" 'now'" });

@@ -101,11 +101,11 @@ namespace RenriRio
                 int num_macros = 0;
                 for (int i = 0x708; i < 0x1B58; i++)
                 {
-                    if (boardConfig[i] == 0x7c && boardConfig[i + 1] == boardConfig[i + 9])
+                    if (i + 55 <= boardConfig.Length && boardConfig[i] == 0x7c && boardConfig[i + 1] == boardConfig[i + 9])
                     {
                         Macro aMacro = new Macro();
                         aMacro.Signs = Encoding.UTF8.GetString(boardConfig, i + 10, 20).Replace("\0", string.Empty);
-                        aMacro.Title = Encoding.UTF8.GetString(boardConfig, i + 20, 25).Replace("\0", string.Empty);
+                        aMacro.Title = Encoding.UTF8.GetString(boardConfig, i + 30, 25).Replace("\0", string.Empty);
                         if (aMacro.Title.Contains("Logo"))
                         {
                             Logos.Add(aMacro);

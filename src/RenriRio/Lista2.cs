@@ -203,20 +203,29 @@ namespace RenriRio
 
                 try
                 {
+                    // the acknowledgement's bytes 7-8 hold the number of bytes the board received
+                    int got = 0;
                     if (port.IsOpen)
                     {
-                        port.Read(_Buffer, 0, _Buffer.Length);
+                        while (got < 9)
+                        {
+                            got += port.Read(_Buffer, got, _Buffer.Length - got);
+                        }
                     }
-                    if (_Buffer[8] != ca && _Buffer[8] != (ca - 11)) //måst ha dehär
+                    if (_Buffer[7] * 256 + _Buffer[8] != ca && _Buffer[7] * 256 + _Buffer[8] != (ca - 11)) //måst ha dehär
                     {
                         port.Write(bc, 0, ca);
                         System.Threading.Thread.Sleep(100);
-                        port.Read(_Buffer, 0, _Buffer.Length);
-                        if (_Buffer[8] != ca && _Buffer[8] != (ca - 11)) //måst ha dehär
+                        got = 0;
+                        while (got < 9)
+                        {
+                            got += port.Read(_Buffer, got, _Buffer.Length - got);
+                        }
+                        if (_Buffer[7] * 256 + _Buffer[8] != ca && _Buffer[7] * 256 + _Buffer[8] != (ca - 11)) //måst ha dehär
                         {
                             port.Close();
                             errorMessage = string.Empty;
-                            ok = true;
+                            ok = false;
                         }
                     }
                 }
@@ -256,6 +265,11 @@ namespace RenriRio
                     MessageBox.Show(errorMessage);
                     ok = false;
                 }
+                port.Close();
+            }
+            catch (Exception ex) when (ex is TimeoutException || ex is IOException)
+            {
+                ok = false;
                 port.Close();
             }
             
@@ -342,7 +356,7 @@ namespace RenriRio
                                 {
                                     return _Buffer;
                                 }
-                                return _Buffer;
+                                return new byte[_Buffer.Length];
                             }
                         }
                     }

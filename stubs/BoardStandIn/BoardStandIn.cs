@@ -22,7 +22,7 @@ namespace BoardStandIn
         public const string Configuration = "STAND-IN";
         public static readonly string[][] Macros =
         {
-            new[] { "*W", "Welcome" }, new[] { "*C", "Closed" }, new[] { "*O", "Open" },
+            new[] { "*W", "Welcome to the hall" }, new[] { "*C", "Closed" }, new[] { "*O", "Open" },
             new[] { "#S", "Logo Sun" }, new[] { "#A", "Logo Arrow" }
         };
 
@@ -189,15 +189,21 @@ namespace BoardStandIn
                 }
             }
             Encoding.ASCII.GetBytes(Configuration).CopyTo(config, 1008);
-            // Macro and logo records: '|', number at +1 and +9, signs from +10, title from +20
+            // Macro and logo records: '|', number at +1 and +9, 20 bytes of signs from +10, title from +30
             for (int i = 0; i < Macros.Length; i++)
             {
-                int at = 0x708 + i * 50;
+                int at = 0x708 + i * 60;
                 config[at] = (byte)'|';
                 config[at + 1] = (byte)(i + 1);
                 config[at + 9] = (byte)(i + 1);
                 Encoding.ASCII.GetBytes(Macros[i][0]).CopyTo(config, at + 10);
-                Encoding.ASCII.GetBytes(Macros[i][1]).CopyTo(config, at + 20);
+                Encoding.ASCII.GetBytes(Macros[i][1]).CopyTo(config, at + 30);
+            }
+            // the block is one frame: it ends with 0x03 and the checksum
+            config[config.Length - 2] = 0x03;
+            for (int i = 1; i < config.Length - 1; i++)
+            {
+                config[config.Length - 1] ^= config[i];
             }
             return config;
         }

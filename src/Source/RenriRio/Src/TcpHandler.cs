@@ -33,10 +33,11 @@ namespace RenriRio
 				stream2 = client.GetStream();
 				bConnected = true;
 			}
-			catch(SocketException)
+			catch(Exception e) when (e is SocketException || e is FormatException)
 			{
 				MessageBox.Show(Properties.Resources.strFailedToConnect + " " + ip, Properties.Resources.strError, 
 					MessageBoxButton.OK, MessageBoxImage.Hand);
+				client.Close();
 				bConnected = false;
 			}
 			catch(System.InvalidOperationException)
@@ -230,7 +231,7 @@ namespace RenriRio
 				stream = client.GetStream();
 				bConnected = true;
 			}
-			catch(SocketException)
+			catch(Exception e) when (e is SocketException || e is FormatException)
 			{
 				MessageBox.Show(Properties.Resources.strFailedToConnect + " " + ipAddress, Properties.Resources.strError, 
 					MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -304,10 +305,13 @@ namespace RenriRio
                 {
 				byte[] tempArrOfBytes = null;
                 tempArrOfBytes = new byte[7000];
+                int count = 0, read = 1;
 
-                while(tempArrOfBytes[4080] == 0) {
+                // read on after what has arrived, until 4081 bytes are in or no more come
+                while(tempArrOfBytes[4080] == 0 && read > 0) {
                         Thread.Sleep(2000);
-                        stream.Read(tempArrOfBytes, 0, tempArrOfBytes.Length);
+                        read = count == 0 || stream.DataAvailable ? stream.Read(tempArrOfBytes, count, tempArrOfBytes.Length - count) : 0;
+                        count += read;
                 }
 
 				return tempArrOfBytes;

@@ -36,6 +36,22 @@ namespace RenriRio.Tests
             Assert.Equal((new DateTime(2026, 3, 1, 8, 0, 0), new DateTime(2027, 10, 31, 17, 30, 0)),
                 (loaded[0].duration.getDateTime("from"), loaded[0].duration.getDateTime("to")));
             Assert.Equal(("01/03 - 31/10", "08:00 - 17:30"), (loaded[0].dateSpan, loaded[0].timeSpan));
+
+            // the editor's copies of a new program, sequence and view
+            Assert.Empty(new Program(new Program()).getProgSequences());
+            Assert.Empty(new Sequence(new Sequence()).getPictures());
+            Assert.Empty(new Picture(new Picture()).getRows());
+        }
+
+        [Fact]
+        public void DaysChosenAgainReplaceTheDaysBefore()
+        {
+            DayMask mask = new DayMask();
+            mask.setDayMaskList(new List<bool> { true, true, true, true, true, false, false, false, false });
+            mask.setDayMaskList(new List<bool> { false, false, false, false, false, true, true, false, false });
+
+            Assert.Equal(((byte)0x60, "# Sat # Sun ", "false,false,false,false,false,true,true,false,false,"),
+                (mask.getDayMaskByte(), mask.getStringPresentation(), mask.getListString()));
         }
 
         [Fact]
@@ -47,6 +63,11 @@ namespace RenriRio.Tests
             uint bits = (uint)((((11 << 5 | 25) << 4 | 2) << 5 | 3) << 11 | (9 * 60 + 15));
             Assert.Equal(new byte[] { 510 >> 8, 510 & 0xFF, (byte)(bits >> 24), (byte)(bits >> 16), (byte)(bits >> 8), (byte)bits },
                 duration.getStartTimeAndDurationBytes());
+
+            // from 22:00 to 02:00 lasts 4 hours over midnight
+            List<byte> night = new Duration(new DateTime(2026, 2, 3, 22, 0, 0), new DateTime(2027, 11, 25, 2, 0, 0)).getStartTimeAndDurationBytes();
+            uint nightBits = bits - (9 * 60 + 15) + 4 * 60;
+            Assert.Equal(new byte[] { 22 * 60 >> 8, 22 * 60 & 0xFF, (byte)(nightBits >> 24), (byte)(nightBits >> 16), (byte)(nightBits >> 8), (byte)nightBits }, night);
         }
     }
 }

@@ -41,6 +41,9 @@ namespace RenriRio.Tests
             Symbol loaded = Assert.Single(SymbolManager.getSymbols());
             Assert.Equal(3, loaded.getSymbolID());
             Assert.Equal(stack((0, 0), (31, 7), (12, 4)), loaded.getHorizontalStack());
+
+            // a symbol's bytes written as a comma list read back
+            Assert.Equal(new byte[] { 0, 12, 255 }, Symbol.StringToByteArray(Symbol.ByteArrayToString(new byte[] { 0, 12, 255 })));
         }
 
         [Fact]

@@ -38,6 +38,11 @@ namespace RenriRio.Tests
             SettingsManager.saveSettings(new List<string> { "sv-SE" });
             SettingsManager.loadLanguageSetting();
             Assert.Equal("sv-SE", SettingsManager.getLanguageSetting());
+
+            // the language is the first setting of several
+            SettingsManager.saveSettings(new List<string> { "nl-BE", "70" });
+            SettingsManager.loadLanguageSetting();
+            Assert.Equal("nl-BE", SettingsManager.getLanguageSetting());
         }
     }
 }

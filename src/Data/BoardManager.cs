@@ -202,7 +202,7 @@ namespace RenriRio {
                         stream.WriteLine("\t\t<macros>");
                         foreach (Macro macros in boards.getMacros()) {
                             stream.WriteLine("\t\t\t<macro>");
-                            string title = macros.Title;
+                            string title = macros.Title.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
                             stream.WriteLine("\t\t\t\t<title>" + title + "</title>");
                             string signs = macros.Signs.Replace("&", "&amp;").Replace("<", "&lt;").
                                 Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
@@ -213,7 +213,7 @@ namespace RenriRio {
                         stream.WriteLine("\t\t<logos>");
                         foreach (Macro logos in boards.getLogos()) {
                             stream.WriteLine("\t\t\t<logo>");
-                            string title = logos.Title;
+                            string title = logos.Title.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
                             stream.WriteLine("\t\t\t\t<title>" + title + "</title>");
                             string signs = logos.Signs.Replace("&", "&amp;").Replace("<", "&lt;").
                                 Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
@@ -349,7 +349,7 @@ namespace RenriRio {
                 for(int i = 0; i < fonts.Count; i++) {
                     int j = 0;
                     foreach(byte b in fonts[i].CharWidths){
-                        if(b != board.Fonts[i].CharWidths[j]){
+                        if(i >= board.Fonts.Count || j >= board.Fonts[i].CharWidths.Count || b != board.Fonts[i].CharWidths[j]){
                             flag = false;
                         }
                         j++;
@@ -367,6 +367,7 @@ namespace RenriRio {
                             flag = false;
                         }
                     } catch {
+                        flag = false;
                         index++;
                     }
                     index++;
@@ -383,6 +384,7 @@ namespace RenriRio {
                             flag = false;
                         }
                     } catch {
+                        flag = false;
                         index2++;
                     }
                     index2++;

@@ -54,6 +54,9 @@ namespace RenriRio
 
     public void setDayMaskList(List<bool> list)
     {
+      mDayMaskList = new List<bool>();
+      mDayMaskByte = 0;
+      mDayMaskPresentation = string.Empty;
 
       foreach (bool b in list)
       {

@@ -45,7 +45,7 @@ namespace RenriRio
       int hour = to.Hour - from.Hour;
       int minute = to.Minute - from.Minute;
 
-      int oldsum = hour * 60 + minute;
+      int oldsum = (hour * 60 + minute + 24 * 60) % (24 * 60); //an end before the start lies on the next day
 
       //Konverterar till strängar i binary format.
 

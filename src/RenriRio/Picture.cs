@@ -10,7 +10,7 @@ namespace RenriRio
         public Picture()
         {
             this.mPicDuration = 0;
-            this.mRows = null;
+            this.mRows = new List<Row>();
         }
         public Picture(int picDuration, List<Row> rows)
         {

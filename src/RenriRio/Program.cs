@@ -11,7 +11,7 @@ namespace RenriRio
         public Program()
         {
             this.mName = "";
-            this.mProgSequences = null;
+            this.mProgSequences = new List<ProgSequence>();
         }
         public Program(string name)
         {

@@ -49,7 +49,7 @@ namespace RenriRio
 				}
 			}
 
-			mSettings = myXDoc.Descendants("settings").Select(element => element.Value).ToList();
+			mSettings = myXDoc.Descendants("setting").Select(element => element.Value).ToList();
 			mLanguage = mSettings[0];
 		}
 

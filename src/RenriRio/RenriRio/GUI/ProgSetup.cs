@@ -44,6 +44,10 @@ namespace RenriRio
                 {
                     foreach (BoardInfo b1 in mActiveBoards)
                     {
+                        if (!value.Any(b2 => b2.Name == b1.Name))
+                        {
+                            activeDirty = true;
+                        }
                         foreach (BoardInfo b2 in value)
                         {
                             if (b1.Name == b2.Name)
@@ -56,7 +60,7 @@ namespace RenriRio
                                 {
                                     activeDirty = true;
                                 }
-                                if (b1.Port != b2.Port)
+                                if (b1.ComPort != b2.ComPort)
                                 {
                                     activeDirty = true;
                                 }

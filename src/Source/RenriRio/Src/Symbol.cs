@@ -124,7 +124,7 @@ namespace RenriRio
 		{
 			string result = string.Empty;
 			foreach(byte b in bytes) {
-				result += (char)b + ",";
+				result += b + ",";
 			}
 			return result;
 		}
@@ -134,7 +134,7 @@ namespace RenriRio
 		{
 			List<byte> bytes = new List<byte>();
 
-			string[] split = strBytes.Split(',');
+			string[] split = strBytes.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			foreach( string sBytes in split) {
 				bytes.Add(Convert.ToByte(sBytes));
 			}

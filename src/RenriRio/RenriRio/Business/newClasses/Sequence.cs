@@ -20,7 +20,7 @@ namespace RenriRio
             mHotKey = 0;
             mStartTime = 0;
             mDuration = "400";
-            mPictures = null; 
+            mPictures = new List<Picture>();
         }
 
 

@@ -245,7 +245,8 @@ namespace RenriRio
            
             List<byte> raw = new List<byte>();
             raw.AddRange((CommandBuilder.getTNcommand(months, days)));
-            TNConnectAndSend.RunWorkerAsync(raw);
+            if (!TNConnectAndSend.IsBusy)
+                TNConnectAndSend.RunWorkerAsync(raw);
         }
 
         private void cbxLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)

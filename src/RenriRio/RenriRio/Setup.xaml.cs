@@ -422,7 +422,7 @@ namespace RenriRio
                 }
                 catch
                 {
-                    board.Name = "-1";
+                    board = new BoardInfo(0, 0, "-1");
                 }
 
                 if (board.Name == "-1")
@@ -501,7 +501,7 @@ namespace RenriRio
                 }
                 catch (Exception)
                 {
-                    board.Name = "-1";
+                    board = new BoardInfo(0, 0, "-1");
                 }
 
                 if (board.Name == "-1")
@@ -954,6 +954,7 @@ namespace RenriRio
         private void btnSaveLightSensor(object sender, RoutedEventArgs e)
         {
             txtBright.Text = "0";
+            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
             bool success = false;
             txtFeedback.Text = RenriRio.Properties.Resources.strWaitForConnecting;
 
@@ -1013,6 +1014,9 @@ namespace RenriRio
 
         private void SaveLightScroll()
         {
+            // an emptied box sends its slider's value
+            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
+            if (txtBright.Text == string.Empty) txtBright.Text = Convert.ToString(Convert.ToInt32(sldBright.Value));
             RenriRio.Properties.Settings.Default.Scroll = Convert.ToInt32(txtScroll.Text);
             RenriRio.Properties.Settings.Default.Save();
             bool success = false;
@@ -1138,6 +1142,8 @@ namespace RenriRio
         // Set the time with the same brightness and value of scroll speed
         private void btnSetTime_Click(object sender, RoutedEventArgs e)
         {
+            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
+            if (txtBright.Text == string.Empty) txtBright.Text = Convert.ToString(Convert.ToInt32(sldBright.Value));
             int speed = Convert.ToInt32(txtScroll.Text);
             speed = speed + 50;
 

@@ -859,7 +859,7 @@ namespace RenriRio
                     rctAllWeek.Fill = gray;
                     rctAllWeek.Stroke = null;
 
-                    int count = rectangles.Count() - 1;
+                    int count = rectangles.Count() - 2;
                     for (int i = 0; i < count; i++)
                     {
                         rectangles[i].Fill = selected;
@@ -894,7 +894,7 @@ namespace RenriRio
             }
             if (counter == 7)
             {
-                int count = rectangles.Count();
+                int count = rectangles.Count() - 1;
                 for (int i = 0; i < count; i++)
                 {
                     rectangles[i].Fill = selected;

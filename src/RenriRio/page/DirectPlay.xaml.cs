@@ -223,7 +223,7 @@ namespace RenriRio
                     }
                     setupRowsInUse((Application.Current as App).ps.UIBoard.Trows);
                 }
-                buttonControl(true);
+                buttonControl((Application.Current as App).ps.UIBoard != null);
             }
         }
         

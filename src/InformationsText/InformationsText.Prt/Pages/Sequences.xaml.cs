@@ -256,7 +256,7 @@ namespace RenriRio
                 if ((Application.Current as App).ps.UIBoard.Macros != null && (Application.Current as App).ps.UIBoard.Macros.Count > 0)
                     populateMacroList();
 
-                if ((Application.Current as App).ps.UIBoard.Macros != null && (Application.Current as App).ps.UIBoard.Logos.Count > 0)
+                if ((Application.Current as App).ps.UIBoard.Logos != null && (Application.Current as App).ps.UIBoard.Logos.Count > 0)
                     populateLogos();
 
                 setupRowsInUse((Application.Current as App).ps.UIBoard.Trows);

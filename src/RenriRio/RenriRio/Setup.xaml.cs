@@ -954,7 +954,7 @@ namespace RenriRio
         private void btnSaveLightSensor(object sender, RoutedEventArgs e)
         {
             txtBright.Text = "0";
-            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
+            fillEmptyBoxesFromSliders();
             bool success = false;
             txtFeedback.Text = RenriRio.Properties.Resources.strWaitForConnecting;
 
@@ -1006,6 +1006,13 @@ namespace RenriRio
             }
         }
 
+        // An emptied brightness or scroll box sends its slider's value, the last number it held.
+        private void fillEmptyBoxesFromSliders()
+        {
+            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
+            if (txtBright.Text == string.Empty) txtBright.Text = Convert.ToString(Convert.ToInt32(sldBright.Value));
+        }
+
         private void btnSaveLightScroll(object sender, RoutedEventArgs e)
         {
             txtFeedback.Text = " ";
@@ -1014,9 +1021,7 @@ namespace RenriRio
 
         private void SaveLightScroll()
         {
-            // an emptied box sends its slider's value
-            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
-            if (txtBright.Text == string.Empty) txtBright.Text = Convert.ToString(Convert.ToInt32(sldBright.Value));
+            fillEmptyBoxesFromSliders();
             RenriRio.Properties.Settings.Default.Scroll = Convert.ToInt32(txtScroll.Text);
             RenriRio.Properties.Settings.Default.Save();
             bool success = false;
@@ -1142,8 +1147,7 @@ namespace RenriRio
         // Set the time with the same brightness and value of scroll speed
         private void btnSetTime_Click(object sender, RoutedEventArgs e)
         {
-            if (txtScroll.Text == string.Empty) txtScroll.Text = Convert.ToString(Convert.ToInt32(sldScroll.Value));
-            if (txtBright.Text == string.Empty) txtBright.Text = Convert.ToString(Convert.ToInt32(sldBright.Value));
+            fillEmptyBoxesFromSliders();
             int speed = Convert.ToInt32(txtScroll.Text);
             speed = speed + 50;
 

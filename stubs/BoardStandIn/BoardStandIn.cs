@@ -157,13 +157,19 @@ namespace BoardStandIn
         private static byte[] received(byte[] bytes)
         {
             List<byte> reply = new List<byte> { 0x02, 0x00, 0x08, 0x3F, 0x41, bytes[5], bytes[6], (byte)(bytes.Length >> 8), (byte)bytes.Length, 0x03 };
-            byte checkSum = 0;
-            for (int i = 1; i < reply.Count; i++)
-            {
-                checkSum ^= reply[i];
-            }
-            reply.Add(checkSum);
+            reply.Add(checkSum(reply, reply.Count));
             return reply.ToArray();
+        }
+
+        // A frame's checksum: the XOR of its bytes from byte 1 up to count.
+        private static byte checkSum(IList<byte> frame, int count)
+        {
+            byte result = 0;
+            for (int i = 1; i < count; i++)
+            {
+                result ^= frame[i];
+            }
+            return result;
         }
 
         // The configuration block that LearnManager reads (its branch for byte 0x32 non-zero).
@@ -201,10 +207,7 @@ namespace BoardStandIn
             }
             // the block is one frame: it ends with 0x03 and the checksum
             config[config.Length - 2] = 0x03;
-            for (int i = 1; i < config.Length - 1; i++)
-            {
-                config[config.Length - 1] ^= config[i];
-            }
+            config[config.Length - 1] = checkSum(config, config.Length - 1);
             return config;
         }
     }

@@ -13,7 +13,7 @@ namespace RenriRio
 {
     public static class LearnManager
     {
-        public static BoardInfo LearnFromBoard(string name, string ip, string port, string stop, string data, string parity, bool Connection, BackgroundWorker bwLearn)
+        public static BoardInfo LearnFromBoard(string name, string ip, string port, string data, string stop, string parity, bool Connection, BackgroundWorker bwLearn)
         {
             BoardInfo aBoardInfo = new BoardInfo();
             PortHandler portHandler = new PortHandler();
@@ -34,9 +34,9 @@ namespace RenriRio
             {
                 String Status = "";
                 int nullBytes = 0, nullBytes_old = 300, nullBytesTimes = 0;
-                if (portHandler.open(ip, port, stop, data, parity, out Status))
+                if (portHandler.open(ip, port, data, stop, parity, out Status))
                 {
-                    portHandler.port = portHandler.openAndSendLearn(ip, port, stop, data, parity, readConfigurationFromBoard, out Status);
+                    portHandler.port = portHandler.openAndSendLearn(ip, port, data, stop, parity, readConfigurationFromBoard, out Status);
 
                     for (int num_retries = 0; num_retries < 7; num_retries++)
                     {
@@ -80,18 +80,18 @@ namespace RenriRio
                 List<Font> installedFonts = new List<Font>();
                 progress[1] = RenriRio.Properties.Resources.strLearnFonts;
                 bwLearn.ReportProgress(1, progress[1]);
-                int charViktIndex = 24;
+                int charWidthIndex = 24;
                 for (int i = 0; i < 4; i++)
                 {
                     Font aFont = new Font();
                     aFont.FontNum = Encoding.UTF8.GetString(boardConfig, 0x14, 4).Replace("\0", string.Empty);
-                    byte[] foo = new byte[255];
-                    System.Buffer.BlockCopy(boardConfig, charViktIndex, foo, 0, 246);
-                    aFont.CharWidths = foo.ToList();
+                    byte[] charWidths = new byte[255];
+                    System.Buffer.BlockCopy(boardConfig, charWidthIndex, charWidths, 0, 246);
+                    aFont.CharWidths = charWidths.ToList();
                     installedFonts.Add(aFont);
                     progress[i + 1] = RenriRio.Properties.Resources.strLearnFontLoading + " " + (i + 1) + " " + RenriRio.Properties.Resources.strLearnFontOf;
                     bwLearn.ReportProgress(i + 1, progress[i + 1]);
-                    charViktIndex += 246;
+                    charWidthIndex += 246;
                 }
                 aBoardInfo.Fonts = installedFonts;
                 List<Macro> savedMacros = new List<Macro>();
@@ -218,9 +218,9 @@ namespace RenriRio
                         Font aFont = new Font();
                         boardConfig = TcpHandler.readBoard();
                         aFont.FontNum = (Encoding.UTF8.GetString(boardConfig, 0x05, 0x04).Replace("\0", string.Empty));
-                        byte[] foo = new byte[255];
-                        System.Buffer.BlockCopy(boardConfig, 9, foo, 0, 255);
-                        aFont.CharWidths = foo.ToList();
+                        byte[] charWidths = new byte[255];
+                        System.Buffer.BlockCopy(boardConfig, 9, charWidths, 0, 255);
+                        aFont.CharWidths = charWidths.ToList();
                         installedFonts.Add(aFont);
                         progress[i + 1] = RenriRio.Properties.Resources.strLearnFontLoading + " " + (i + 1) + " " + RenriRio.Properties.Resources.strLearnFontOf;
                         bwLearn.ReportProgress(i + 1, progress[i + 1]);
@@ -239,9 +239,9 @@ namespace RenriRio
                         Font aFont = new Font();
                         boardConfig = portHandler.readFromBoard(portHandler.port);
                         aFont.FontNum = (Encoding.UTF8.GetString(boardConfig, 0x05, 0x04).Replace("\0", string.Empty));
-                        byte[] foo = new byte[255];
-                        System.Buffer.BlockCopy(boardConfig, 9, foo, 0, 255);
-                        aFont.CharWidths = foo.ToList();
+                        byte[] charWidths = new byte[255];
+                        System.Buffer.BlockCopy(boardConfig, 9, charWidths, 0, 255);
+                        aFont.CharWidths = charWidths.ToList();
                         installedFonts.Add(aFont);
                         progress[i + 1] = RenriRio.Properties.Resources.strLearnFontLoading + " " + (i + 1) + " " + RenriRio.Properties.Resources.strLearnFontOf;
                         bwLearn.ReportProgress(i + 1, progress[i + 1]);

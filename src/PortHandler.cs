@@ -16,18 +16,18 @@ namespace RenriRio
         static List<BoardInfo> mBoard = new List<BoardInfo>();
         public SerialPort port = new SerialPort();
 
-        public bool open(string name, string baud, string stop, string data, string parity, out string errorMessage)
+        public bool open(string name, string baud, string data, string stop, string parity, out string errorMessage)
         {
             close();
             int baudint = Int32.Parse(baud);
 
-            int stopbits = Int32.Parse(stop);
+            int dataBits = Int32.Parse(data);
 
-            string databits = "One";
-            if (data == "1") { databits = "One"; }
-            else if (data == "2") { databits = "Two"; }
+            string stopBits = "One";
+            if (stop == "1") { stopBits = "One"; }
+            else if (stop == "2") { stopBits = "Two"; }
 
-            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), stopbits, (StopBits)Enum.Parse(typeof(StopBits), databits, true));
+            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), dataBits, (StopBits)Enum.Parse(typeof(StopBits), stopBits, true));
             try
             {
                 port.Open();
@@ -60,18 +60,18 @@ namespace RenriRio
                 port.Close();
         }
 
-        public SerialPort openAndSendLearn(string name, string baud, string stop, string data, string parity, List<byte> msg, out string errorMessage)
+        public SerialPort openAndSendLearn(string name, string baud, string data, string stop, string parity, List<byte> msg, out string errorMessage)
         {
             closeShow(port);
             int baudint = Int32.Parse(baud);
 
-            int stopbits = Int32.Parse(stop);
+            int dataBits = Int32.Parse(data);
 
-            string databits = "One";
-            if (data == "1") { databits = "One"; }
-            else if (data == "2") { databits = "Two"; }
+            string stopBits = "One";
+            if (stop == "1") { stopBits = "One"; }
+            else if (stop == "2") { stopBits = "Two"; }
 
-            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), stopbits, (StopBits)Enum.Parse(typeof(StopBits), databits, true));
+            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), dataBits, (StopBits)Enum.Parse(typeof(StopBits), stopBits, true));
             try
             {
                 port.Open();
@@ -88,13 +88,12 @@ namespace RenriRio
                 errorMessage = "Could not open port";
                 return port;
             }
-            int ca = 126;
-            byte[] bc = msg.ToArray();
-            ca = bc.Length;
+            byte[] bytes = msg.ToArray();
+            int length = bytes.Length;
 
             try
             {
-                port.Write(bc, 0, ca);
+                port.Write(bytes, 0, length);
             }
             catch (InvalidOperationException i)
             {
@@ -102,11 +101,10 @@ namespace RenriRio
                 {
                     port.Close();
                     port.Open();
-                    port.Write(bc, 0, ca);
+                    port.Write(bytes, 0, length);
                 }
                 catch (UnauthorizedAccessException)
                 {
-                    errorMessage = string.Empty;
                     errorMessage = "Could not send to port";
                     MessageBox.Show(errorMessage);
                 }
@@ -115,18 +113,18 @@ namespace RenriRio
             return port;
         }
 
-        public SerialPort openForShow(string name, string baud, string stop, string data, string parity, out string errorMessage)
+        public SerialPort openForShow(string name, string baud, string data, string stop, string parity, out string errorMessage)
         {
             closeShow(port);
             int baudint = Int32.Parse(baud);
 
-            int stopbits = Int32.Parse(stop);
+            int dataBits = Int32.Parse(data);
 
-            string databits = "One";
-            if (data == "1") { databits = "One"; }
-            else if (data == "2") { databits = "Two"; }
+            string stopBits = "One";
+            if (stop == "1") { stopBits = "One"; }
+            else if (stop == "2") { stopBits = "Two"; }
 
-            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), stopbits, (StopBits)Enum.Parse(typeof(StopBits), databits, true));
+            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), dataBits, (StopBits)Enum.Parse(typeof(StopBits), stopBits, true));
             try
             {
                 port.Open();
@@ -148,17 +146,17 @@ namespace RenriRio
             return port;
         }
 
-        public bool openAndSend(string name, string baud, string stop, string data, string parity, List<byte> msg, out string errorMessage)
+        public bool openAndSend(string name, string baud, string data, string stop, string parity, List<byte> msg, out string errorMessage)
         {
             int baudint = Int32.Parse(baud);
 
-            int stopbits = Int32.Parse(stop);
+            int dataBits = Int32.Parse(data);
 
-            string databits = "One";
-            if (data == "1") { databits = "One"; }
-            else if (data == "2") { databits = "Two"; }
+            string stopBits = "One";
+            if (stop == "1") { stopBits = "One"; }
+            else if (stop == "2") { stopBits = "Two"; }
 
-            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), stopbits, (StopBits)Enum.Parse(typeof(StopBits), databits, true));
+            port = new SerialPort(name, baudint, (Parity)Enum.Parse(typeof(Parity), parity, true), dataBits, (StopBits)Enum.Parse(typeof(StopBits), stopBits, true));
             try
             {
                 port.Open();
@@ -186,19 +184,15 @@ namespace RenriRio
                     return false;
                 }
             }
-            int ca = 126;
-            byte[] bc = msg.ToArray();
-            ca = bc.Length;
+            byte[] bytes = msg.ToArray();
+            int length = bytes.Length;
             port.WriteTimeout = 30000;
 
-            bool ok = true; ;
+            bool ok = true;
             try
             {
-                port.Write(bc, 0, ca);
-                byte[] _Buffer = null;
-
-
-                _Buffer = new byte[20];
+                port.Write(bytes, 0, length);
+                byte[] _Buffer = new byte[20];
                 port.ReadTimeout = 10000; //read back som bytes for ack
 
                 try
@@ -212,16 +206,16 @@ namespace RenriRio
                             got += port.Read(_Buffer, got, _Buffer.Length - got);
                         }
                     }
-                    if (_Buffer[7] * 256 + _Buffer[8] != ca && _Buffer[7] * 256 + _Buffer[8] != (ca - 11)) //måst ha dehär
+                    if (_Buffer[7] * 256 + _Buffer[8] != length && _Buffer[7] * 256 + _Buffer[8] != (length - 11)) //måst ha dehär
                     {
-                        port.Write(bc, 0, ca);
+                        port.Write(bytes, 0, length);
                         System.Threading.Thread.Sleep(100);
                         got = 0;
                         while (got < 9)
                         {
                             got += port.Read(_Buffer, got, _Buffer.Length - got);
                         }
-                        if (_Buffer[7] * 256 + _Buffer[8] != ca && _Buffer[7] * 256 + _Buffer[8] != (ca - 11)) //måst ha dehär
+                        if (_Buffer[7] * 256 + _Buffer[8] != length && _Buffer[7] * 256 + _Buffer[8] != (length - 11)) //måst ha dehär
                         {
                             port.Close();
                             errorMessage = string.Empty;
@@ -256,11 +250,10 @@ namespace RenriRio
                 {
                     port.Close();
                     port.Open();
-                    port.Write(bc, 0, ca);
+                    port.Write(bytes, 0, length);
                 }
                 catch (UnauthorizedAccessException)
                 {
-                    errorMessage = string.Empty;
                     errorMessage = "Could not send to port";
                     MessageBox.Show(errorMessage);
                     ok = false;
@@ -280,10 +273,9 @@ namespace RenriRio
 
         public bool write(List<byte> msg, SerialPort port)
         {
-            int length = 126;
             bool ok = true;
             byte[] bytes = msg.ToArray();
-            length = bytes.Length;
+            int length = bytes.Length;
 
             try
             {
@@ -300,15 +292,13 @@ namespace RenriRio
                 }
                 catch (UnauthorizedAccessException)
                 {
-                    string errorMessage = string.Empty;
-                    errorMessage = "Could not send to port";
+                    string errorMessage = "Could not send to port";
                     MessageBox.Show(errorMessage);
                     ok = false;
                 }
                 catch (Exception ex)
                 {
-                    string errorMessage = string.Empty;
-                    errorMessage = "Could not connect";
+                    string errorMessage = "Could not connect";
                     MessageBox.Show(errorMessage);
                     ok = false;
                 }
@@ -318,10 +308,8 @@ namespace RenriRio
 
         public byte[] readFromBoard(SerialPort port)
         {
-            byte[] _Buffer = null; 
-
             int intReadDataLen = 0;
-            _Buffer = new byte[7000];
+            byte[] _Buffer = new byte[7000];
 
             port.ReadTimeout = 5000;
             try
@@ -334,8 +322,7 @@ namespace RenriRio
                         _Buffer[1] = (byte)port.ReadByte();
                         _Buffer[2] = (byte)port.ReadByte();
 
-                        int tull = _Buffer[1] * 256;
-                        intReadDataLen = tull + _Buffer[2];
+                        intReadDataLen = _Buffer[1] * 256 + _Buffer[2];
 
                         if (intReadDataLen + 3 > _Buffer.Length)
                         {
@@ -478,7 +465,6 @@ namespace RenriRio
             Byte check = 0; //Declare sum
 
             //Calculate
-            check = Convert.ToByte(0);
             for (int i = 1; i < bytes.Count; i++)
             {
                 check = Convert.ToByte(Convert.ToInt16(check) ^ Convert.ToInt16(bytes[i]));

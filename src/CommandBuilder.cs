@@ -93,7 +93,7 @@ namespace RenriRio
         public static List<byte> getN2commands(int sequenceIndex)
         {
             List<byte> bytes = new List<byte>();
-            List<Sequence> sequences = new List<Sequence>(SequenceManager.getSequences().Select(x => new Sequence(x)).ToList());
+            List<Sequence> sequences = SequenceManager.getSequences().Select(x => new Sequence(x)).ToList();
 
             int picNo = 0;
             foreach (var picture in sequences[sequenceIndex].getPictures())
@@ -187,7 +187,6 @@ namespace RenriRio
                         DayMask noDayMask = new DayMask();
                         noDayMask.setDayMaskByte(0x80);
                         currentProgSeq.dayMask = noDayMask;
-                        isEqual = false;
                     }
                 }
 
@@ -445,8 +444,7 @@ namespace RenriRio
         {
             byte highByte, lowByte;
 
-            int hl = count;
-            var value = Convert.ToUInt16(hl);
+            var value = Convert.ToUInt16(count);
             highByte = (byte)(value >> 8);
             lowByte = (byte)(value & 0xFF);
 
@@ -458,7 +456,6 @@ namespace RenriRio
         public static byte calcCheckSum(List<byte> bytes)
         {
             byte checksum = 0x00;
-            checksum = Convert.ToByte(0x00);
 
             for (int i = 1; i < bytes.Count; i++)
             {

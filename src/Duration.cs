@@ -28,8 +28,7 @@ namespace RenriRio
     //Skapar startadress som en byte
     private List<byte> getStartTimeBytes(DateTime from, DateTime to)
     {
-      List<byte> startTimeByte = new List<byte>();
-      startTimeByte = UtilityClass.bytesFromInt2(from.Hour * 60 + from.Minute);
+      List<byte> startTimeByte = UtilityClass.bytesFromInt2(from.Hour * 60 + from.Minute);
       return startTimeByte;
     }
 
@@ -45,11 +44,11 @@ namespace RenriRio
       int hour = to.Hour - from.Hour;
       int minute = to.Minute - from.Minute;
 
-      int oldsum = (hour * 60 + minute + 24 * 60) % (24 * 60); //an end before the start lies on the next day
+      int durationMinutes = (hour * 60 + minute + 24 * 60) % (24 * 60); //an end before the start lies on the next day
 
       //Konverterar till strängar i binary format.
 
-      string stMinute = Convert.ToString(oldsum, 2).PadLeft(11, '0');
+      string stMinute = Convert.ToString(durationMinutes, 2).PadLeft(11, '0');
 
       string day1 = Convert.ToString(fromDay, 2).PadLeft(5, '0');
       string month1 = Convert.ToString(fromMonth, 2).PadLeft(4, '0');

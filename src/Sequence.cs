@@ -97,7 +97,7 @@ namespace RenriRio
         }
         public void setDayMaskByte(byte b)
         {
-            mDayMaskByte = (byte)b;
+            mDayMaskByte = b;
         }
         public void setStartTime(int startTime)
         {

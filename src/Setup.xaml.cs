@@ -351,8 +351,8 @@ namespace RenriRio
             else //Check for Com
             {
                 string err = string.Empty;
-                if (!portHandler.open((string)cboxSerial.Text, (string)comboBaud.Text, (string)comboDataBits.Text,
-                    (string)comboStopBits.Text, (string)comboParity.Text, out err))
+                if (!portHandler.open(cboxSerial.Text, comboBaud.Text, comboDataBits.Text,
+                    comboStopBits.Text, comboParity.Text, out err))
                 {
                     MessageBox.Show(err);
 
@@ -360,8 +360,8 @@ namespace RenriRio
                 }
                 try
                 {
-                    learnCOM((string)txtNewName.Text, (string)cboxSerial.Text, (string)comboBaud.Text, (string)comboDataBits.Text,
-                        (string)comboStopBits.Text, (string)comboParity.Text, Connection);
+                    learnCOM(txtNewName.Text, cboxSerial.Text, comboBaud.Text, comboDataBits.Text,
+                        comboStopBits.Text, comboParity.Text, Connection);
                 }
                 catch (Exception)
                 {
@@ -1248,9 +1248,7 @@ namespace RenriRio
             int month = DateTime.Now.Month;
             int day = DateTime.Now.Day;
 
-            string dateString = "";
-
-            dateString = year + "-";
+            string dateString = year + "-";
             if (month < 10)
             {
                 dateString += "0" + month;

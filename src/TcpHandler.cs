@@ -61,9 +61,7 @@ namespace RenriRio
 						MessageBoxButton.OK, MessageBoxImage.Hand);
 					bSendSuccess = false;
 				}
-				byte[] tempArrOfBytes = null;
-				tempArrOfBytes = new byte[50];
-				tempArrOfBytes  = readBoard();
+				byte[] tempArrOfBytes = readBoard();
 		
 				int recievedBytes = 256 * tempArrOfBytes[7];
 				recievedBytes += tempArrOfBytes[8];
@@ -117,7 +115,6 @@ namespace RenriRio
 			{
 				try
 				{
-					msg.ToArray();
 					stream.Write(msg.ToArray(), 0, msg.ToArray().Length);
 					bSendSuccess = true;
 				}
@@ -171,7 +168,6 @@ namespace RenriRio
 		
 				try
 				{
-					msg.ToArray();
 					stream.Write(msg.ToArray(), 0, msg.ToArray().Length);
 					bSendSuccess = true;
 				}
@@ -198,9 +194,7 @@ namespace RenriRio
 			{
 			}
 
-			byte[] tempArrOfBytes = null;
-			tempArrOfBytes = new byte[50];
-			tempArrOfBytes	= readBoard();
+			byte[] tempArrOfBytes = readBoard();
 	
 			int recievedBytes = 256 * tempArrOfBytes[7];
 			recievedBytes += tempArrOfBytes[8];
@@ -285,26 +279,22 @@ namespace RenriRio
 
 		public static bool sendToBoard(List<byte> msgToSend)
                 {
-			bool tempResult = true;
 			try
                         {
                                 stream.Write(msgToSend.ToArray(), 0, msgToSend.ToArray().Length);
-								tempResult = true;
-								return tempResult;
+								return true;
                         }
                         catch (IOException )
                         {
                                 MessageBox.Show("Could not send to board "  , Properties.Resources.strError,
                                         MessageBoxButton.OK, MessageBoxImage.Hand);
-								tempResult = false;
-								return tempResult;
+								return false;
                         }
                 }
 		
 		public static byte[] readFromBoard()
                 {
-				byte[] tempArrOfBytes = null;
-                tempArrOfBytes = new byte[7000];
+				byte[] tempArrOfBytes = new byte[7000];
                 int count = 0, read = 1;
 
                 // read on after what has arrived, until 4081 bytes are in or no more come
@@ -319,8 +309,7 @@ namespace RenriRio
 
 		public static byte[] readBoard()
 		{
-			byte[] tempArrOfBytes = null;
-			tempArrOfBytes = new byte[7000];
+			byte[] tempArrOfBytes = new byte[7000];
 			try {
 				stream.Read(tempArrOfBytes, 0, tempArrOfBytes.Length);
 			}

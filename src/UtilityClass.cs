@@ -9,8 +9,7 @@ namespace RenriRio
 	{
 		public static List<byte> HLfromCount(int count)//return bytes from int
 		{
-			int countI = count;
-			ushort intOrig = Convert.ToUInt16(countI);
+			ushort intOrig = Convert.ToUInt16(count);
 			byte high = (byte)(intOrig >> 8);
 			byte low = (byte)(intOrig & 0xff);
 			
@@ -33,7 +32,6 @@ namespace RenriRio
 		public static byte calcCheckSum( List<byte> bytes ) //checksum is XOR of the sequence, skipping the first byte
 		{
 			byte checkSum = 0;
-			checkSum = Convert.ToByte(0);
 			for (int i = 1; i < bytes.Count; i++) {
 				checkSum = Convert.ToByte(Convert.ToInt16(checkSum) ^ Convert.ToInt16(bytes[i]));
 			}
@@ -52,9 +50,8 @@ namespace RenriRio
 
 		public static byte[] StringToByteArray(string str, int byteCount)
 		{
-			string[] split = new string[byteCount];
 			char[] delimiters = { ',' };
-			split = str.Split(delimiters, byteCount, StringSplitOptions.RemoveEmptyEntries);
+			string[] split = str.Split(delimiters, byteCount, StringSplitOptions.RemoveEmptyEntries);
 			byte[] bytes = new byte[byteCount];
 			int i = 0;
 			foreach( string sBytes in split) {

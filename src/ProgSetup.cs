@@ -96,15 +96,15 @@ namespace RenriRio
             {
                 mUIBoard = board;
             }
-            var mbIsBoardInList = false;
+            var isBoardInList = false;
             foreach (BoardInfo b in mActiveBoards)
             {
                 if (b.Name == board.Name)
                 {
-                    mbIsBoardInList = true;
+                    isBoardInList = true;
                 }
             }
-            if (!mbIsBoardInList)
+            if (!isBoardInList)
             {
                 mActiveBoards.Add(board);
                 RaisePropertyChanged("ActiveBoards");

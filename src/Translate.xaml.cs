@@ -65,7 +65,7 @@ namespace RenriRio
         {
             List<byte> raw = (List<byte>)e.Argument;
 
-            List<bool> rtrn = new List<bool>();
+            List<bool> results = new List<bool>();
             if ((Application.Current as App).ps.SelectedBoards.Count > 0)
             {
 
@@ -73,13 +73,13 @@ namespace RenriRio
                 {
                     if (board.Connection)
                     {//tcp
-                        rtrn.Add(TcpHandler.connectAndSend(board.IpNr, board.Port, raw));
+                        results.Add(TcpHandler.connectAndSend(board.IpNr, board.Port, raw));
                         TcpHandler.CloseConnection();
                     }
                     else
                     {//serial
                         string ret = "f";
-                        rtrn.Add(portHand.openAndSend(board.ComPort, board.Baud, board.Data, board.Stop, board.Parity, raw, out ret));
+                        results.Add(portHand.openAndSend(board.ComPort, board.Baud, board.Data, board.Stop, board.Parity, raw, out ret));
                     }
                 }
             }
@@ -89,28 +89,28 @@ namespace RenriRio
                 {
                     if ((Application.Current as App).ps.ActiveBoards[i].Connection)
                     {//tcp
-                        rtrn.Add(TcpHandler.connectAndSend((Application.Current as App).ps.ActiveBoards[i].IpNr, (Application.Current as App).ps.ActiveBoards[i].Port, raw));
+                        results.Add(TcpHandler.connectAndSend((Application.Current as App).ps.ActiveBoards[i].IpNr, (Application.Current as App).ps.ActiveBoards[i].Port, raw));
                         TcpHandler.CloseConnection();
                     }
                     else
                     {//serial
                         string ret = "f";
-                        rtrn.Add(portHand.openAndSend((Application.Current as App).ps.ActiveBoards[i].ComPort, (Application.Current as App).ps.ActiveBoards[i].Baud, (Application.Current as App).ps.ActiveBoards[i].Data, (Application.Current as App).ps.ActiveBoards[i].Stop, (Application.Current as App).ps.ActiveBoards[i].Parity, raw, out ret));
+                        results.Add(portHand.openAndSend((Application.Current as App).ps.ActiveBoards[i].ComPort, (Application.Current as App).ps.ActiveBoards[i].Baud, (Application.Current as App).ps.ActiveBoards[i].Data, (Application.Current as App).ps.ActiveBoards[i].Stop, (Application.Current as App).ps.ActiveBoards[i].Parity, raw, out ret));
                     }
                 }
             }
 
-            e.Result = rtrn;
+            e.Result = results;
         }
 
         private void TNConnectAndSend_WorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            List<bool> rtrn = (List<bool>)e.Result;
+            List<bool> results = (List<bool>)e.Result;
                 string successNames = String.Empty, failNames = String.Empty;
                 int i = 0;
-                foreach (var succeess in rtrn)
+                foreach (var success in results)
                 {
-                    if (succeess)
+                    if (success)
                     {
                         if ((Application.Current as App).ps.SelectedBoards.Count == 0)
                             successNames = successNames + (Application.Current as App).ps.ActiveBoards[i].Name + ", ";
@@ -132,9 +132,9 @@ namespace RenriRio
                 if (failNames.Length > 0)
                     failNames = failNames.Remove(failNames.Length - 2);
                 string feedback = string.Empty;
-                if (rtrn.Contains(false) && rtrn.Contains(true))
+                if (results.Contains(false) && results.Contains(true))
                     feedback = Properties.Resources.strPlaySucceeded + " " + successNames + "." + Environment.NewLine + Properties.Resources.strPlayFailed + " " + failNames + ".";
-                else if (rtrn.Contains(true))
+                else if (results.Contains(true))
                     feedback = Properties.Resources.strPlaySucceeded + " " + successNames + ".";
                 else
                     feedback = Properties.Resources.strPlayFailed + " " + failNames + ".";
@@ -283,7 +283,7 @@ namespace RenriRio
             string[] imgFiles = Directory.GetFiles("/RenriRio;component/img/");
             string containString = "Resources.";
           
-            List<Language> rtrn = new List<Language>();
+            List<Language> languageList = new List<Language>();
             foreach (var item in dirFiles)
             {
                 if (item.Contains(containString) && !item.Contains("Designer"))
@@ -300,11 +300,11 @@ namespace RenriRio
                             if (item2.Contains(l.Short)) l.Icon = "/RenriRio;component/img/" + item2.Substring(item2.IndexOf(l.Short));
                         if (l.Icon == null)
                             l.Icon = "/RenriRio;component/img/def.png";
-                        rtrn.Add(l);
+                        languageList.Add(l);
                     }
                 }
             }
-            return rtrn;
+            return languageList;
         }
 
         private void languages()

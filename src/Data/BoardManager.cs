@@ -191,43 +191,43 @@ namespace RenriRio {
                 stream.WriteLine("<boardtypes>");
             #endregion
                 try {
-                    foreach (BoardType boards in mBoardTypes) {
+                    foreach (BoardType boardType in mBoardTypes) {
                         stream.WriteLine("\t<boardtype>");
-                        int boardTypeNum = boards.getBoardTypeNum();
+                        int boardTypeNum = boardType.getBoardTypeNum();
                         stream.WriteLine("\t\t<boardtypenum>" + boardTypeNum + "</boardtypenum>");
-                        int trows = boards.getTrows();
+                        int trows = boardType.getTrows();
                         stream.WriteLine("\t\t<trows>" + trows + "</trows>");
-                        int columns = boards.getColumns();
+                        int columns = boardType.getColumns();
                         stream.WriteLine("\t\t<columns>" + columns + "</columns>");
                         stream.WriteLine("\t\t<macros>");
-                        foreach (Macro macros in boards.getMacros()) {
+                        foreach (Macro macro in boardType.getMacros()) {
                             stream.WriteLine("\t\t\t<macro>");
-                            string title = macros.Title.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+                            string title = macro.Title.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
                             stream.WriteLine("\t\t\t\t<title>" + title + "</title>");
-                            string signs = macros.Signs.Replace("&", "&amp;").Replace("<", "&lt;").
+                            string signs = macro.Signs.Replace("&", "&amp;").Replace("<", "&lt;").
                                 Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
                             stream.WriteLine("\t\t\t\t<signs>" + signs + "</signs>");
                             stream.WriteLine("\t\t\t</macro>");
                         }
                         stream.WriteLine("\t\t</macros>");
                         stream.WriteLine("\t\t<logos>");
-                        foreach (Macro logos in boards.getLogos()) {
+                        foreach (Macro logo in boardType.getLogos()) {
                             stream.WriteLine("\t\t\t<logo>");
-                            string title = logos.Title.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+                            string title = logo.Title.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
                             stream.WriteLine("\t\t\t\t<title>" + title + "</title>");
-                            string signs = logos.Signs.Replace("&", "&amp;").Replace("<", "&lt;").
+                            string signs = logo.Signs.Replace("&", "&amp;").Replace("<", "&lt;").
                                 Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
                             stream.WriteLine("\t\t\t\t<signs>" + signs + "</signs>");
                             stream.WriteLine("\t\t\t</logo>");
                         }
                         stream.WriteLine("\t\t</logos>");
                         stream.WriteLine("\t\t<fonts>");
-                        foreach (Font fonts in boards.getFonts()) {
+                        foreach (Font font in boardType.getFonts()) {
                             stream.WriteLine("\t\t\t<font>");
-                            string fontNum = fonts.FontNum;
+                            string fontNum = font.FontNum;
                             stream.WriteLine("\t\t\t\t<fontnum>" + fontNum + "</fontnum>");
                             string byteString = string.Empty;
-                            foreach (byte b in fonts.CharWidths) {
+                            foreach (byte b in font.CharWidths) {
                                 byteString = byteString + b.ToString() + ',';
                             }
                             stream.WriteLine("\t\t\t\t<bytestring>" + byteString + "</bytestring>");
@@ -336,16 +336,16 @@ namespace RenriRio {
         public static int determineBoardType(BoardInfo board) {
             int boardTypeNum = -1;
             bool flag;
-            foreach (BoardType boards in mBoardTypes) {
+            foreach (BoardType boardType in mBoardTypes) {
                 flag = true;
-                if (boards.getTrows() != board.Trows) {
+                if (boardType.getTrows() != board.Trows) {
                     flag = false;
                 }
-                if (boards.getColumns() != board.Columns) {
+                if (boardType.getColumns() != board.Columns) {
                     flag = false;
                 }
                 #region Check fonts
-                List<Font> fonts = boards.getFonts();
+                List<Font> fonts = boardType.getFonts();
                 for(int i = 0; i < fonts.Count; i++) {
                     int j = 0;
                     foreach(byte b in fonts[i].CharWidths){
@@ -358,7 +358,7 @@ namespace RenriRio {
                 #endregion
                 #region Check macros
                 int index = 0;
-                foreach (Macro macro in boards.getMacros()) {
+                foreach (Macro macro in boardType.getMacros()) {
                     try {
                         if (macro.Signs != board.Macros[index].Signs) {
                             flag = false;
@@ -375,7 +375,7 @@ namespace RenriRio {
                 #endregion
                 #region Check logos
                 int index2 = 0;
-                foreach (Macro logo in boards.getLogos()) {
+                foreach (Macro logo in boardType.getLogos()) {
                     try {
                         if (logo.Signs != board.Logos[index2].Signs) {
                             flag = false;
@@ -391,7 +391,7 @@ namespace RenriRio {
                 }
                 #endregion
                 if (flag) {
-                    boardTypeNum = boards.getBoardTypeNum();
+                    boardTypeNum = boardType.getBoardTypeNum();
                     return boardTypeNum;
                 }
             }

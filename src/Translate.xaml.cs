@@ -13,7 +13,7 @@ using System.IO;
 namespace RenriRio
 {
     /// <summary>
-    /// Interaction logic for translate.xaml
+    /// Interaction logic for Translate.xaml
     /// </summary>
     public partial class Translate : Page
     {
